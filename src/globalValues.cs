@@ -144,11 +144,9 @@ public class globalValues : MonoBehaviour
 
         //new flight script/animations;
         NewFlight = activePlayer.GetComponent<newFlight>();
-        // The level is read from "featherLvl" here, but recheckFeatherGauge reads "featherLevel"
-        // and overwrites featherLevel straight after.
         highScore = SIS.DBManager.GetPlayerData("highScore").AsInt;
         currency = SIS.DBManager.GetFunds("Crystals");
-        featherLevel = SIS.DBManager.GetPlayerData("featherLvl").AsInt;
+        featherLevel = SIS.DBManager.GetPlayerData("featherLevel").AsInt;
 
 		recheckFeatherGauge ();
 
@@ -269,8 +267,8 @@ public class globalValues : MonoBehaviour
 	void Update () {
 
 		//visual day count
-		if (daysTravelled <= 5) { dayMultiplier = daysTravelled + 1; } //day multiplier
-		if (daysTravelled > 5) { dayMultiplier = 5; } 
+		if (daysTravelled <= 4) { dayMultiplier = daysTravelled + 1; } //day multiplier
+		if (daysTravelled > 4) { dayMultiplier = 5; } 
 
 		// Each bar shows the part of the gauge above its 100 threshold. For example, 250 gives
 		// lvl1 150 and lvl2 50, and lvl3 keeps its last value.

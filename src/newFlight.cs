@@ -303,6 +303,15 @@ public class newFlight : MonoBehaviour {
 			if (col.tag == "smallGem" || col.tag == "feather")
 				GetComponent<AudioSource>().PlayOneShot(crystalGet, 2.0f);
 
+			if (col.tag == "smallGem")
+				GlobalValues.addScore(GlobalValues.smallGemValue);
+
+			if (col.tag == "feather")
+				GlobalValues.addFeather(GlobalValues.featherValue);
+
+			if (col.tag == "smallGem" || col.tag == "feather")
+				col.gameObject.SetActive(false);
+
 			if (col.tag == "blackFeather")
 				GetComponent<AudioSource>().PlayOneShot(badGet, 2.0f);
 

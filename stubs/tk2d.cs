@@ -1,0 +1,21 @@
+// Stand-in for the sprite add-on: the animator keeps the clip it was told to play; no frames run.
+using UnityEngine;
+
+public class tk2dSpriteAnimator : Component
+{
+	public string clip;
+	public bool paused;
+
+	public int CurrentFrame { get { return 0; } }
+
+	public void Play(string name) { clip = name; }
+
+	public void Pause() { paused = true; }
+
+	public void Resume() { paused = false; }
+}
+
+public static class tk2dSystem
+{
+	public static string CurrentPlatform;
+}
