@@ -4,15 +4,14 @@ using UnityEngine;
 public class tk2dSpriteAnimator : Component
 {
 	public string clip;
-	public bool paused;
 
 	public int CurrentFrame { get { return 0; } }
 
 	public void Play(string name) { clip = name; }
 
-	public void Pause() { paused = true; }
+	public void Pause() { }
 
-	public void Resume() { paused = false; }
+	public void Resume() { }
 }
 
 public static class tk2dSystem
