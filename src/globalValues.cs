@@ -210,8 +210,9 @@ public class globalValues : MonoBehaviour
 
     public void startGame()
     {
-        // Each call starts a new drain coroutine and pauses it at once, so draining only begins
-        // when startGauge is called.
+        // Each call stops the last run's drain coroutine, starts a new one and pauses it at once, so
+        // draining only begins when startGauge is called.
+        if (gaugeDec != null) gaugeDec.Stop();
         gaugeDec = new Task(gaugeDrain(), true);
         recheckFeatherGauge();
         gaugeDec.Pause();

@@ -27,7 +27,7 @@ public class layerMovement : MonoBehaviour {
 		if (mountains) 	{speed = GlobalValues.mountainSpeed;} 
 		if (hills) 		{speed = GlobalValues.hillSpeed;}
 		if (castles)    {speed = GlobalValues.castleSpeed;}
-		if (misc)		{speed = GlobalValues.castleSpeed;}
+		if (misc)		{speed = GlobalValues.miscSpeed;}
 		if (rocks)		{speed = GlobalValues.miscSpeed;}
 	
 	}

@@ -276,6 +276,7 @@ public class newFlight : MonoBehaviour {
 	//start falling down.
 
 		void fallDown () {
+			if (fallActive == false)
 			StartCoroutine("fall");
 		}
 

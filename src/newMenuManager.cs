@@ -545,12 +545,15 @@ public class newMenuManager : MonoBehaviour
 
     public void costumesIn()
     {
+        // A close still pending is dropped, and turning the panel off and on replays its slide-in.
+        StopCoroutine("cosOut");
+        costumePanel.SetActive(false);
         costumePanel.SetActive(true);
     }
 
     public void costumesOut()
     {
-        StartCoroutine(cosOut());
+        StartCoroutine("cosOut");
     }
 
     IEnumerator cosOut()
@@ -563,12 +566,14 @@ public class newMenuManager : MonoBehaviour
 
     public void upgradesIn()
     {
+        StopCoroutine("upgOut");
+        upgradesPanel.SetActive(false);
         upgradesPanel.SetActive(true);
     }
 
     public void upgradesOut()
     {
-        StartCoroutine(upgOut());
+        StartCoroutine("upgOut");
     }
 
     IEnumerator upgOut()
@@ -581,12 +586,14 @@ public class newMenuManager : MonoBehaviour
 
     public void bonusIn()
     {
+        StopCoroutine("bonOut");
+        bonusPanel.SetActive(false);
         bonusPanel.SetActive(true);
     }
 
     public void bonusOut()
     {
-        StartCoroutine(bonOut());
+        StartCoroutine("bonOut");
     }
 
     IEnumerator bonOut()

@@ -178,6 +178,8 @@ public class patternSpawner : MonoBehaviour {
 	public void stopSpawn(){
 		CancelInvoke("spawnPattern");
 		StopAllCoroutines();
+		// the pattern runs as a Task, which StopAllCoroutines doesn't reach
+		if (spawn != null) spawn.Stop();
 	}
 
 	//Select A Random Pattern//

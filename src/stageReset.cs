@@ -10,7 +10,7 @@ public class stageReset : MonoBehaviour {
 
 	//Reset To The Original Position When Enabled//
 	void OnEnable () {
-		// Only x is restored, and y keeps whatever value it has when the object is re-enabled.
-		transform.position = new Vector2(originalPos, transform.position.y);
+		// Only x is restored, and y and z keep whatever value they have when the object is re-enabled.
+		transform.localPosition = new Vector3(originalPos, transform.localPosition.y, transform.localPosition.z);
 	}
 }

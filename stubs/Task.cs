@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class Task
 {
-	bool paused;
+	bool paused, stopped;
 
 	public Task(IEnumerator c, bool autoStart)
 	{
@@ -16,7 +16,7 @@ public class Task
 	IEnumerator run(IEnumerator c)
 	{
 		yield return null;
-		while (true)
+		while (!stopped)
 		{
 			if (paused) yield return null;
 			else if (c.MoveNext()) yield return c.Current;
@@ -27,4 +27,6 @@ public class Task
 	public void Pause() { paused = true; }
 
 	public void Unpause() { paused = false; }
+
+	public void Stop() { stopped = true; }
 }

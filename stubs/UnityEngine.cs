@@ -311,6 +311,9 @@ namespace UnityEngine
 		public string state;
 
 		public void Play(string stateName) { state = stateName; }
+
+		/// <summary>Turned on again, it starts over from its default state.</summary>
+		void OnEnable() { state = null; }
 	}
 
 	public class AudioSource : Component

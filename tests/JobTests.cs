@@ -115,6 +115,10 @@ public class JobTests : GameTest
 		frame();
 		Assert.False(g.bottomGate.activeSelf);
 		Assert.True(flight.fallActive);
+		// one fall at a time: 0.1 a second
+		float ySpeed = flight.ySpeed;
+		run(1.5f);
+		Assert.Equal(ySpeed - 0.1f, flight.ySpeed, 3);
 	}
 
 	[Fact]
@@ -134,6 +138,7 @@ public class JobTests : GameTest
 		Assert.Contains("ReportScore DAYS_TRAVELLED_BOARD_ID 0", output.ToString());
 		Assert.Equal(1, data("playsBeforeRating"));
 		Assert.True(m.adButton.activeSelf);
+		Assert.Equal(0, active("smallGem"));
 	}
 
 	[Fact]
@@ -366,6 +371,10 @@ public class JobTests : GameTest
 		command("buy x4_multi");
 		Assert.Contains("Shop: Purchase of x4_multi failed", output.ToString());
 		Assert.False(DBManager.isPurchased("x4_multi"));
+		// a purchase restored while the shop lists no one-time item
+		ShopManager.GetInstance().items.RemoveAll(i => i.id == "ot_multiplierigc");
+		buy("x4_multi");
+		Assert.Contains("Shop: x4 multiplier activated.", output.ToString());
 	}
 
 	[Fact]

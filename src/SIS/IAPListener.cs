@@ -95,7 +95,8 @@ namespace SIS
 					}
 					// Owning the permanent version hides the buy button of the matching one-time
 					// in-game item.
-					ShopManager.GetIAPItem("ot_extralife").buyButton.SetActive(false);
+					if (ShopManager.GetInstance () && ShopManager.GetIAPItem("ot_extralife") != null)
+						ShopManager.GetIAPItem("ot_extralife").buyButton.SetActive(false);
 					ShowMessage("Permanent Second Wind activated.");
 				break;
 				
@@ -104,7 +105,8 @@ namespace SIS
 					{
 						Social.ReportProgress("ACHIEVEMENT_ID_1", 100.0, (bool success) => {} );
 					}
-					ShopManager.GetIAPItem("ot_multiplierigc").buyButton.SetActive(false);
+					if (ShopManager.GetInstance () && ShopManager.GetIAPItem("ot_multiplierigc") != null)
+						ShopManager.GetIAPItem("ot_multiplierigc").buyButton.SetActive(false);
 					ShowMessage("x4 multiplier activated.");
 				break;
 				
@@ -113,13 +115,15 @@ namespace SIS
 				
 				case "ot_multiplierigc":
 					DBManager.SetPlayerData("ot_multi", new JSONData(1));
-					ShopManager.GetIAPItem("ot_multiplierigc").buyButton.SetActive(false);
+					if (ShopManager.GetInstance () && ShopManager.GetIAPItem("ot_multiplierigc") != null)
+						ShopManager.GetIAPItem("ot_multiplierigc").buyButton.SetActive(false);
 					ShowMessage("One-time 4x multiplier activated");
 				break;
 				
 				case "ot_extralife":
 					DBManager.SetPlayerData("extralife", new JSONData(1));
-					ShopManager.GetIAPItem("ot_extralife").buyButton.SetActive(false);
+					if (ShopManager.GetInstance () && ShopManager.GetIAPItem("ot_extralife") != null)
+						ShopManager.GetIAPItem("ot_extralife").buyButton.SetActive(false);
 					ShowMessage("Second Wind activated");
 				break;
 				
