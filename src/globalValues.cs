@@ -577,11 +577,10 @@ public class globalValues : MonoBehaviour
 	public void startNextStage()
 	{
 		activeStages [currentSta].SetActive (false);
-        float yModValue = -0.1f;
 		activeStages [nextStage].transform.position = endPoint.transform.position;
 		activeStages [nextStage].transform.rotation = transform.rotation;
 		activeStages [nextStage].SetActive (true);
-        activeStages[nextStage].transform.position = new Vector2(activeStages[nextStage].transform.position.x, yModValue);
+        activeStages[nextStage].transform.position = new Vector2(activeStages[nextStage].transform.position.x, -0.1f);
 
 
         //stage directions

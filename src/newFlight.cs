@@ -58,9 +58,9 @@ public class newFlight : MonoBehaviour {
 		gameplayEnabled = false;
 		// Update uses GlobalValues every frame, so an object tagged "global" with a globalValues
 		// component must exist.
-		GameObject	GlobalValues = GameObject.FindWithTag("global");
-		if (GlobalValues != null)
-			this.GlobalValues = GlobalValues.GetComponent(typeof(globalValues)) as globalValues;
+		GameObject findG = GameObject.FindWithTag("global");
+		if (findG != null)
+			GlobalValues = findG.GetComponent<globalValues>();
 
 	}
 
@@ -226,11 +226,11 @@ public class newFlight : MonoBehaviour {
 
 	public void collisionDetection () {
 
-		Vector2 pos = (Vector2)transform.position;
+		Vector2 pos = transform.position;
 	
 		// Probes 1 unit up. A hit zeroes maxFlySpeed so the cap holds ySpeed at 0, and stoppedUp
 		// keeps accel from starting.
-		RaycastHit2D hitUp = Physics2D.Raycast(new Vector2(pos.x, pos.y), new Vector2(0f, 1f), 1f, 1 << LayerMask.NameToLayer("collisionMask"));
+		RaycastHit2D hitUp = Physics2D.Raycast(pos, new Vector2(0f, 1f), 1f, 1 << LayerMask.NameToLayer("collisionMask"));
 
 		if (hitUp) {
 
@@ -248,7 +248,7 @@ public class newFlight : MonoBehaviour {
 			stoppedUp = false;
 		}
 
-		RaycastHit2D hitDown = Physics2D.Raycast(new Vector2(pos.x, pos.y), new Vector2(0f, -1f), 1f, 1 << LayerMask.NameToLayer("collisionMask"));
+		RaycastHit2D hitDown = Physics2D.Raycast(pos, new Vector2(0f, -1f), 1f, 1 << LayerMask.NameToLayer("collisionMask"));
 
 		// Touching something below zeroes the fall cap and switches to the flapping clip.
 		if (hitDown) {

@@ -127,8 +127,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
 		/// <summary>Calls the message on each script of the object, whatever its access.</summary>
 		public void SendMessage(string methodName, object value)
 		{
