@@ -170,7 +170,7 @@ public class globalValues : MonoBehaviour
 		{
 		case 0:
 			//zero bars
-			maxFeatherLimit = Mathf.Clamp(100, 0, 100); //zero level
+			maxFeatherLimit = 100; //zero level
 			bar1.SetActive(false); //zero bars
 			bar2.SetActive(false);
 			bar3.SetActive(false);
@@ -178,21 +178,21 @@ public class globalValues : MonoBehaviour
 			break;
 		case 1:
 			//first level
-			maxFeatherLimit = Mathf.Clamp(200, 0, 200); //level 1
+			maxFeatherLimit = 200; //level 1
 			bar1.SetActive(true); //1 bar
 			bar2.SetActive(false);
 			bar3.SetActive(false);
 			break;
 		case 2:
 			//second level
-			maxFeatherLimit = Mathf.Clamp(300, 0, 300); //level 2
+			maxFeatherLimit = 300; //level 2
 			bar1.SetActive(true); //2 bars
 			bar2.SetActive(true);
 			bar3.SetActive(false);
 			break;
 		case 3:
 			//third level
-			maxFeatherLimit = Mathf.Clamp(400, 0, 400); //level 3
+			maxFeatherLimit = 400; //level 3
 			//3 bars
 			bar1.SetActive(true);  
 			bar2.SetActive(true);
@@ -200,7 +200,7 @@ public class globalValues : MonoBehaviour
 			break;
 		default:
 			//zero level
-			maxFeatherLimit = Mathf.Clamp(100, 0, 100); //zero level
+			maxFeatherLimit = 100; //zero level
 			bar1.SetActive(false); //zero bars
 			bar2.SetActive(false);
 			bar3.SetActive(false);

@@ -6,8 +6,8 @@ public class newFlight : MonoBehaviour {
 
 	public float ySpeed;
 	public float xSpeed;
-	public float maxFlySpeed = Mathf.Clamp(5, 5, 5); 
-	public float maxFallSpeed = Mathf.Clamp(-5, -5, -5);
+	public float maxFlySpeed = 5f; 
+	public float maxFallSpeed = -5f;
 	public float startXSpeed;
 	public float boostXSpeed;
 	public float decelTime  = 0.1f;
@@ -86,13 +86,12 @@ public class newFlight : MonoBehaviour {
 				// Update's caps only run while the gauge has feathers, so during a fall ySpeed is
 				// limited only by the fall loop.
 				if (ySpeed <= maxFallSpeed) {
-					// Clamp with equal bounds just yields the cap itself. Example: accel steps 0,
-					// 2, 4, 6 from rest, and the third step is cut back to 5.
-					ySpeed = Mathf.Clamp(maxFallSpeed, maxFallSpeed, maxFallSpeed);
+					// Example: from rest, accel steps 0, 2, 4, 6, and the third step is cut back to 5.
+					ySpeed = maxFallSpeed;
 					}
 
 				if (ySpeed >= maxFlySpeed) {
-					ySpeed = Mathf.Clamp(maxFlySpeed, maxFlySpeed, maxFlySpeed);
+					ySpeed = maxFlySpeed;
 					}						
 			}
 
