@@ -320,7 +320,7 @@ public class globalValues : MonoBehaviour
     public void bigFeatherRefill() { featherGauge += 50; }
 
     //--------------------------flappy/gauge
-    IEnumerator gaugeDrain() { while (1 == 1) { featherGauge--; yield return new WaitForSeconds(0.1f); } }
+    IEnumerator gaugeDrain() { while (true) { featherGauge--; yield return new WaitForSeconds(0.1f); } }
 
 	IEnumerator gaugeDecrease() //decreases gauge by one after a short delay.
 	{ yield return new WaitForSeconds(0.1f); featherGauge--; }
