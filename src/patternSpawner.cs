@@ -160,14 +160,14 @@ public class patternSpawner : MonoBehaviour {
 	}
 
 	public void destroyAll(){
-		foreach(GameObject gemsList in gemsL){
-			gemsList.SetActive(false);
+		foreach(GameObject gemObj in gemsL){
+			gemObj.SetActive(false);
 		}
-		foreach(GameObject featherList in feathers){
-			featherList.SetActive(false);
+		foreach(GameObject featherObj in feathers){
+			featherObj.SetActive(false);
 		}
-		foreach(GameObject blackFeatherList in blackFeathers){
-			blackFeatherList.SetActive(false);
+		foreach(GameObject blackFeatherObj in blackFeathers){
+			blackFeatherObj.SetActive(false);
 		}
 	}
 
